@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum ReadDataState {
+	Unload,
+	Loading,
+	ReadError,
+	HaveLoad
+}
