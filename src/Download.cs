@@ -22,3 +22,17 @@ public struct DownloadInfo
 	public string FileName;
 	public int Flag;
 }
+
+public enum WWWErrorType
+{
+	None
+}
+
+public enum ResourceFileKind
+{
+	None
+}
+
+public class FileHostInfo
+{
+}
