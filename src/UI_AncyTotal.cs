@@ -128,6 +128,7 @@ public class UI_AncyTotal : UISingleton<UI_AncyTotal>
             
         _noDatas.SetActive(allDatas.Count == 0);
         _grid.Reposition();
+        DrawLines();
         
         float movePl = totalCost != 0 ? 1f / totalCost : 0;
         for (int i = 0; i < SumAll.Length; i++)
