@@ -118,7 +118,7 @@ public class UI_Store : UISingleton<UI_Store>
 
 		var maxtimes = (600 - seconds);
 		var m = Mathf.FloorToInt((float)(maxtimes / 60));
-		var s = (maxtimes % 60);
+		var s = (int)(maxtimes % 60);
 		
 		_time.text = m.ToString("00") 
 			+ ":" + s.ToString("00") + " " + DataTableManager.GetTableString((ushort)140);
