@@ -32,7 +32,13 @@ namespace UnityEngine
 		public int layer;
 		public Transform transform { get; }
 
-		internal GameObject(string name)
+		// A script's new object is a scene root, as in the engine; templates and clones are made apart from the scene.
+		public GameObject(string name) : this(name, true)
+		{
+			SceneRunner.AddRoot(this);
+		}
+
+		internal GameObject(string name, bool apart)
 		{
 			this.name = name;
 			transform = new Transform();

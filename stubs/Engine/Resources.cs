@@ -79,7 +79,7 @@ namespace UnityEngine
 
 		void Build(Dictionary<string, object> d, Transform parent)
 		{
-			var go = new GameObject((string)d["name"]);
+			var go = new GameObject((string)d["name"], true);
 			root ??= go;
 			if (parent != null)
 				go.transform.SetParentRaw(parent);

@@ -329,7 +329,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
 		{
-			var go = new GameObject(src.name) { active = src.active, layer = src.layer };
+			var go = new GameObject(src.name, true) { active = src.active, layer = src.layer };
 			Transform s = src.transform, t = go.transform;
 			t.localPosition = s.localPosition;
 			t.localScale = s.localScale;
