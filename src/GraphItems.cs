@@ -49,7 +49,7 @@ public class GraphItems : MonoBehaviour {
 	{
 		ttt = target;
 		Vector3 normaldir;
-		normaldir = (_cost.transform.position - target).normalized;
+		normaldir = (target - _cost.transform.position).normalized;
 		float far = (_cost.transform.position - target).magnitude;
 		
 		float item_far = far / _line.childCount;
