@@ -116,9 +116,9 @@ public class UI_Store : UISingleton<UI_Store>
 		var timeDiff = now - last;
 		double seconds = timeDiff.TotalSeconds;
 
-		var maxtimes = (600 - seconds);
+		var maxtimes = Math.Floor(600 - seconds);
 		var m = Mathf.FloorToInt((float)(maxtimes / 60));
-		var s = (int)(maxtimes % 60);
+		var s = (maxtimes % 60);
 		
 		_time.text = m.ToString("00") 
 			+ ":" + s.ToString("00") + " " + DataTableManager.GetTableString((ushort)140);
