@@ -170,6 +170,8 @@ public class BookkeepingTests : GameTest
 		Assert.Equal(2, SceneRunner.FindAll("UI_Ancy/List/Grid/Row(Clone)").Count);
 		Run("click UI_Ancy/Left");
 		Assert.Equal(S(112) + ":20", Text("UI_Ancy/Month"));
+		Run("click UI_Ancy/Right");
+		Assert.Equal(S(112) + ":100", Text("UI_Ancy/Month"));
 	}
 
 	[Fact]

@@ -24,6 +24,8 @@ public class SettingsTests : GameTest
 		Assert.False(Shown("UI_Settings"));
 		Assert.Equal(S(193), Text("Ancy/Text"));
 		Assert.NotEqual(analysis, S(193));
+		Run("click Setting");
+		Assert.Equal(S(163), Text("UI_Settings/Title"));
 	}
 
 	[Fact]

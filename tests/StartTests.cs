@@ -19,6 +19,8 @@ public class StartTests : GameTest
 		Assert.Equal(DateTime.Today.ToString("yyyy/M/d"), Text("UI_Main/Date"));
 		Assert.Equal(new[] { 193, 212, 215, 211, 214, 213 }.Select(i => S((uint)i)), new[] { "Ancy", "Equip", "Store", "Illu", "Setting", "Rank" }.Select(b => Text(b + "/Text")));
 		Assert.True(Shown("Logo"));
+		var music = Find("Main/GameMain").GetComponent<AudioSource>();
+		Assert.Equal(("Op_008", true, 0.5f), (music.clip.name, music.isPlaying, music.volume));
 		Assert.Equal(DateTime.Today.Ticks, Save.ticks);
 		WaitFor(() => Save.UID != 0);
 	}
