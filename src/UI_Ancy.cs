@@ -66,6 +66,7 @@ public class UI_Ancy : UISingleton<UI_Ancy>
 
         month = m;
         year = y;
+        SelMonthes = (y - DateTime.Now.Year) * 12 + m - DateTime.Now.Month;
         _date.text = y + "/" + m;
         List<AccountUnit> ads = GameMain.Inst._accountDatas.Values.Where(i => i.YY == y && i.MM == m).OrderBy(k => k.Ticks).ToList();
 

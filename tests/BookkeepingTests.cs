@@ -172,6 +172,8 @@ public class BookkeepingTests : GameTest
 		Assert.Equal(S(112) + ":20", Text("UI_Ancy/Month"));
 		Run("click UI_Ancy/Right");
 		Assert.Equal(S(112) + ":100", Text("UI_Ancy/Month"));
+		Run("click UI_Ancy/Left", "click UI_Ancy/Close", "click Ancy", "click UI_Ancy/Left");
+		Assert.Equal((last.Year + "/" + last.Month, S(112) + ":20"), (Text("UI_Ancy/Date"), Text("UI_Ancy/Month")));
 	}
 
 	[Fact]
