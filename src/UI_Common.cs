@@ -188,6 +188,7 @@ public class UI_Common : MonoBehaviour
         TransformUtil.SetNGUILabel(win.Find("Hint/Text"), content);
 
         TransformUtil.SetNGUILabel(win.Find("Hint/Input/Label"), defaultstr);
+        win.Find("Hint/Input").GetComponent<UIInput>().value = defaultstr;
 
 
         onInputFinished = del;

@@ -70,6 +70,8 @@ public class SettingsTests : GameTest
 		Run("type InputWindow/Hint/Input Bob", "click InputWindow/Hint/Yes");
 		Assert.Equal(("Bob", "Bob"), (Save.PlayerName, Text("UI_Main/Name")));
 		Assert.Contains("[FFFF00]" + S(170), SideHints());
+		Run("click UI_Main/Name", "click InputWindow/Hint/Yes");
+		Assert.Equal((S(169), "Bob"), (Text("CommonHint/Hint/Text"), Save.PlayerName));
 	}
 
 	[Fact]
