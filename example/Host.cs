@@ -102,7 +102,7 @@ public class Host
 		List<GameObject> found = SceneRunner.FindAll(path);
 		error = found.Count == 0 || n >= found.Count ? "error: no active object " + path + "\n"
 			: "error: " + path + " is ambiguous: " + string.Join(", ", found.Select(SceneRunner.PathOf)) + "\n";
-		return n >= 0 && n < found.Count ? found[n] : found.Count == 1 ? found[0] : null;
+		return n >= 0 ? (n < found.Count ? found[n] : null) : found.Count == 1 ? found[0] : null;
 	}
 
 	// One line per active object: indented name, then "label text" or [sprite name].

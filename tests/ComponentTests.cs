@@ -60,9 +60,9 @@ public class ComponentTests : GameTest
 	{
 		Make<FPSDisplay>();
 		Make<SimpleFPSCal>();
-		Frames(160, 0.02f);
-		Assert.Contains(GUI.drawn, d => d.text == "20.0 ms (50 fps)");
-		Assert.Contains(GUI.drawn, d => d.text == "50.00");
+		Frames(160, 0.05f);
+		Assert.Contains(GUI.drawn, d => d.text == "50.0 ms (20 fps)");
+		Assert.Contains(GUI.drawn, d => float.TryParse(d.text, out float rate) && Math.Abs(rate - 20) < 0.5f);
 	}
 
 	[Fact]

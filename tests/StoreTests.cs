@@ -25,7 +25,8 @@ public class StoreTests : GameTest
 		Assert.Equal(new[] { 149, 150, 151 }.Select(i => S((uint)i)), new[] { "l1", "l2", "l3" }.Select(l => Text("T/" + l)));
 		Run("click T/lv1/I");
 		Assert.Equal((S(3001), S(156) + " 1"), (Text("UI_Illa/Hint/Name"), Text("UI_Illa/Hint/Stage")));
-		Assert.Equal("slime1", Find("Monster/Pic").GetComponent<UISprite>().spriteName);
+		var pic = Find("Monster/Pic").GetComponent<UISprite>();
+		Assert.Equal(("slime1", true), (pic.spriteName, pic.atlas != null));
 		Run("click T/lv3/I");
 		Assert.Contains("[FFFF00]" + S(157), SideHints());
 	}

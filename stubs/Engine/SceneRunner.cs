@@ -13,6 +13,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly Dictionary<(Type, string, Type), MethodInfo> methods = new Dictionary<(Type, string, Type), MethodInfo>();
 		static float lastFrame;
+		static double fixedAccount;
 
 		public static IReadOnlyList<GameObject> Roots => roots;
 
@@ -53,7 +54,9 @@ namespace UnityEngine
 					Step(c);
 			}
 			coroutines.RemoveAll(c => c.done);
-			Each(live, "FixedUpdate");
+			// FixedUpdate runs once per whole fixed step of game time elapsed.
+			for (fixedAccount += Time.deltaTime; fixedAccount >= Time.fixedDeltaTime; fixedAccount -= Time.fixedDeltaTime)
+				Each(live, "FixedUpdate");
 			GUI.drawn.Clear();
 			Each(live, "OnGUI");
 			while (pending.Count > 0)
@@ -76,6 +79,7 @@ namespace UnityEngine
 			roots.Clear();
 			pending.Clear();
 			coroutines.Clear();
+			fixedAccount = 0;
 			GUI.drawn.Clear();
 			Resources.cache.Clear();
 			Application.logCallback = null;
