@@ -94,7 +94,7 @@ public class CorutineInstance : MonoBehaviour
 		WWW www = new WWW (url, form);
 		
 		yield return www;
-		if(www == null)
+		if(www == null || !string.IsNullOrEmpty(www.error))
 		{
 			print("無網路...");
 		}
@@ -141,9 +141,14 @@ public class CorutineInstance : MonoBehaviour
 		
 		yield return www;
 		print(www.text);
-		if(www == null)
+		if(www == null || !string.IsNullOrEmpty(www.error))
 		{
 			print("無網路...");
+			if(onGetRankCallback != null)
+			{
+				onGetRankCallback("-1");
+				onGetRankCallback = null;
+			}
 		}
 		else
 		{

@@ -43,6 +43,8 @@ public class UI_Rank : UISingleton<UI_Rank>
 	private void GetRankBack(string datas){
 		if(datas == "-1" || datas == string.Empty){
 			SideHintManager.Inst.AddPost("Error code -1");
+			_loading.SetActive(false);
+			lastGetRank = DateTime.MinValue;
 		}else{
 			var result = datas.Split(new char[]{'#'});
 			print ("InitRankData--UID:" + result[0]);
@@ -70,6 +72,7 @@ public class UI_Rank : UISingleton<UI_Rank>
 				_loading.SetActive(false);
 			}else{
 				_log.text = "No Datas";
+				lastGetRank = DateTime.MinValue;
 			}
 		}
 	}

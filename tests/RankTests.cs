@@ -1,3 +1,6 @@
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using Xunit;
 
 public class RankTests : GameTest
@@ -44,5 +47,26 @@ public class RankTests : GameTest
 		Assert.Equal(0, Save.UID);
 		Run("click UI_Rank/Close", "click Add");
 		Assert.True(Shown("UI_Account"));
+		host.Quit();
+		var failing = new HttpListener();
+		string url = "http://127.0.0.1:" + FreePort() + "/";
+		failing.Prefixes.Add(url);
+		failing.Start();
+		Task.Run(async () =>
+		{
+			while (true)
+			{
+				var c = await failing.GetContextAsync();
+				c.Response.StatusCode = 500;
+				c.Response.Close(Encoding.UTF8.GetBytes("Server error"), false);
+			}
+		});
+		Start(NewSave(), url);
+		Run("click Rank");
+		WaitFor(() => SideHints().Contains("Error code -1"));
+		Assert.False(Shown("UI_Rank/Loading"));
+		Run("click UI_Rank/Close", "click Rank");
+		WaitFor(() => SideHints().Count == 2);
+		failing.Close();
 	}
 }
