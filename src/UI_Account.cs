@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class UI_Account : UISingleton<UI_Account>
@@ -64,7 +65,7 @@ public class UI_Account : UISingleton<UI_Account>
         SelType = au.t;
 
 
-        numText = au.Price + "";
+        numText = au.Price.ToString(CultureInfo.InvariantCulture);
         _inputNum.text = numText;
 
         _disInput.value = au.Dis;
@@ -163,7 +164,7 @@ public class UI_Account : UISingleton<UI_Account>
                 return;
             }
 
-            float price = float.Parse(numText);
+            float price = float.Parse(numText, CultureInfo.InvariantCulture);
             _inputNum.text = price.ToString("N0");
             AccountUnit au = new AccountUnit();
             au.Dis = _disInput.value;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -113,6 +114,19 @@ public class BookkeepingTests : GameTest
 		Run("click ConfirmWindow/Hint/Yes");
 		Assert.Empty(GameMain.Inst._accountDatas);
 		Assert.False(Shown("List/Grid/Row"));
+	}
+
+	[Fact]
+	public void ADecimalPointAmountKeepsItsValueUnderACommaLocaleAlsoWhenEdited()
+	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Start(NewSave());
+		AddEntry("12.5");
+		Assert.Equal(12.5f, GameMain.Inst._accountDatas.Values.Single().Price);
+		Run("click List/Grid/Row");
+		Assert.Equal("12.5", Text("UI_Account/Num"));
+		Run("click Pad/5", "click Enter");
+		Assert.Equal(12.55f, GameMain.Inst._accountDatas.Values.Single().Price);
 	}
 
 	[Fact]
