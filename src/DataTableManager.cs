@@ -377,9 +377,11 @@ public class DataTableManager
     }
     public static void ClearAllDatas()
     {
-        _itemDatas.Clear();
-        _stringDatas.Clear();
-        _dialogueData.Clear();
+        _itemDatas?.Clear();
+        _stringDatas?.Clear();
+        _dialogueData?.Clear();
+        _npcData?.Clear();
+        _effectData?.Clear();
     }
 
 }

@@ -77,7 +77,7 @@ public class DataUtility
         }
         catch (Exception ex)
         {
-            CommonFunction.DebugMsgFormat("JSONDeserializeObject error!(type = {0})\n{1}\n{2}\n", refObj.GetType().ToString(), ex.Message, ex.StackTrace);
+            CommonFunction.DebugMsgFormat("JSONDeserializeObject error!(type = {0})\n{1}\n{2}\n", typeof(T).ToString(), ex.Message, ex.StackTrace);
             return false;
         }
     }

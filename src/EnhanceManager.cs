@@ -82,7 +82,7 @@ public class EnhanceManager : MonoBehaviour {
 	{
 		float rate = GetSuccedRate(cacheItem.EnhanceValue);
 		
-		if(Random.Range(0,1000) <= rate)
+		if(Random.Range(0,1000) < rate)
 		{
 			SideHintManager.Inst.AddPost("[FFFF00]" + DataTableManager.GetTableString(187));
 			GameMain.Inst.Pack[cacheItem.Uid].Ability.Ev ++;

@@ -61,6 +61,10 @@ public class FPSDisplay : MonoBehaviour {
         }
     }
 
+    void OnDestroy() {
+        Application.RegisterLogCallback(null);
+    }
+
     public void HandleLog(string logString, string stackTrace, LogType logType) {
         string tit = string.Empty;
         if (logType == LogType.Error) {

@@ -118,7 +118,7 @@ public class ForgeManager : MonoBehaviour {
 			ItemManager.UseItemTotaly(pair.Key,pair.Value,true);
 			
 			print("--use item ID:" + pair.Key + "  amount:" + pair.Value);
-			SideHintManager.Inst.AddPost(DataTableManager.GetTableString(155) + " " + DataTableManager.GetTableString(pair.Key) + " x" + pair.Value); 
+			SideHintManager.Inst.AddPost(DataTableManager.GetTableString(155) + " " + DataTableManager.GetItemData(pair.Key).GetName() + " x" + pair.Value); 
 		}
 		
 		Show();

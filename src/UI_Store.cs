@@ -136,8 +136,8 @@ public class UI_Store : UISingleton<UI_Store>
 	private void ConfirmGachaByCrystal(){
 		if(GameMain.saveData.Crystal >= 8){
 			SoundManager.Inst.PlaySound("money");
-			GachaResult();
 			GameMain.saveData.Crystal -= 8;
+			GachaResult();
 			_crystal.text = GameMain.saveData.Crystal.ToString("N0");
 		}else{
 			SideHintManager.Inst.AddPost("[FFFF00]" + DataTableManager.GetTableString((ushort)137));
