@@ -188,7 +188,7 @@ public class ServerPlayerData
 		PlayerSaveData s = GameMain.saveData;
 		Uid = s.UID;
 		Name = s.PlayerName;
-		Level = s.Lv;;
+		Level = s.Lv;
 		HighDmg = s.HighDmg;
 
 		if (s.Equip_hand != 0)

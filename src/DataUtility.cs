@@ -60,7 +60,7 @@ public class DataUtility
                     if (item is Dictionary<string, object>)
                     {
                         T iData = new T();
-                        iData = (T)Util.toObject<T>(iData, item as Dictionary<string, object>);
+                        iData = Util.toObject<T>(iData, item as Dictionary<string, object>);
                         dataList.Add(iData);
                     }
                 }

@@ -44,14 +44,14 @@ public class EnhanceManager : MonoBehaviour {
 		if(iu.GetCriRate() != 0)	str = str + DataTableManager.GetTableString(146) + " " + iu.GetCriRate().ToString("N0") + "%\n";
 		
 		TransformUtil.SetNGUILabel(_enPanel.Find("Stu"),str);
-		TransformUtil.SetNGUILabel(_enPanel.Find("MatText"),(ushort)181);
+		TransformUtil.SetNGUILabel(_enPanel.Find("MatText"),181);
 		_enPanel.Find("Mat").GetComponent<UILabel>().text = iu.NameNoEn  + DataTableManager.GetTableString(174) + " x" + GameMain.Inst.GetItemRecord(iu.ID).Part.ToString("N0");
 		
 		TransformUtil.SetActive(_enPanel.Find("Ehance"),iu.EnhanceValue < 10 && iu.QulaLv < 5);
 		TransformUtil.SetActive(_enPanel.Find("Evo"),iu.EnhanceValue == 10 && iu.QulaLv != 4);
 		
-		TransformUtil.SetNGUILabel(_enPanel.Find("Ehance/Text"),(ushort)128);
-		TransformUtil.SetNGUILabel(_enPanel.Find("Evo/Text"),(ushort)183);
+		TransformUtil.SetNGUILabel(_enPanel.Find("Ehance/Text"),128);
+		TransformUtil.SetNGUILabel(_enPanel.Find("Evo/Text"),183);
 		
 		_enPanel.Find("Rate").GetComponent<UILabel>().text = DataTableManager.GetTableString(184) + (GetSuccedRate(iu.EnhanceValue)/10).ToString("0.00") + "%";
 		
@@ -71,7 +71,7 @@ public class EnhanceManager : MonoBehaviour {
 	public void ClickEnhance()
 	{
 		if(GameMain.Inst.GetItemRecord(cacheItem.ID).Part > 0)
-			UI_Common.Inst.ShowConfirmWindow(DataTableManager.GetTableString(186).Replace("%a",(GetSuccedRate(cacheItem.EnhanceValue)/10).ToString() + string.Empty),ConfirmEnhance);
+			UI_Common.Inst.ShowConfirmWindow(DataTableManager.GetTableString(186).Replace("%a",(GetSuccedRate(cacheItem.EnhanceValue)/10).ToString()),ConfirmEnhance);
 		else
 			UI_Common.Inst.ShowCommonHint(cacheItem.Name +DataTableManager.GetTableString(174) + " " + DataTableManager.GetTableString(182));
 		

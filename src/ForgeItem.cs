@@ -38,7 +38,7 @@ public class ForgeItem : MonoBehaviour {
 		
 		putMat(0,edata.ParmB);
 		putMat(1,edata.ParmC);
-		putMat(2,((ushort)edata.ParmD));
+		putMat(2,(ushort)edata.ParmD);
 
 		
 		MonoBehaviourUtil.SetActive(this,true);

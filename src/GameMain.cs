@@ -198,7 +198,7 @@ public class GameMain : MonoBehaviour {
 		foreach(EnumDataTables eData in Enum.GetValues(typeof(EnumDataTables))){
 			EnumClassValue eClVal = CommonFunction.RetrieveEnum<EnumClassValue>(eData);
 			
-			TextAsset textAsset = (TextAsset)Resources.Load("json/"+eClVal.FileName,typeof(TextAsset)) as TextAsset;
+			TextAsset textAsset = Resources.Load("json/"+eClVal.FileName,typeof(TextAsset)) as TextAsset;
 
 			if(textAsset != null)
 				DataTableManager.Instance.LoadIntoTable(eData,textAsset.text);

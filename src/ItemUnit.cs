@@ -238,23 +238,23 @@ public class ItemUnit
 
     public int GetDmg()
     {
-        return (int)((float)IData.Dmg * ((float)1 + (float)EnhanceValue * 0.2f) * Ability.Lv);
+        return (int)(IData.Dmg * (1 + EnhanceValue * 0.2f) * Ability.Lv);
     }
 
 
     public int GetStr()
     {
-        return (int)((float)IData.Str * ((float)1 + (float)EnhanceValue * 0.2f));
+        return (int)(IData.Str * (1 + EnhanceValue * 0.2f));
     }
 
     public int GetCri()
     {
-        return (int)((float)IData.Cri * ((float)1 + (float)EnhanceValue * 0.2f));
+        return (int)(IData.Cri * (1 + EnhanceValue * 0.2f));
     }
 
     public int GetCriRate()
     {
-        return (int)((float)IData.CriRate * ((float)1 + (float)EnhanceValue * 0.2f));
+        return (int)(IData.CriRate * (1 + EnhanceValue * 0.2f));
     }
 
 }

@@ -17,7 +17,7 @@ public class ParticleManager : MonoBehaviour
 	
 	public void LoadParticle(int id, Vector3 pos)
 	{
-		GameObject go = (GameObject)Instantiate(LoadPrefab(id));
+		GameObject go = Instantiate(LoadPrefab(id));
 		go.transform.position = pos;
 	}
 	

@@ -16,9 +16,9 @@ public class StatusPanel : MonoBehaviour
 	{
 		MonoBehaviourUtil.SetActive(this, true);
 		PlayerSaveData s = GameMain.saveData;
-		_str.text = DataTableManager.GetTableString((ushort)144) + " " + s.statu_str.ToString("N0");
-		_cri.text = DataTableManager.GetTableString((ushort)145) + " " + s.statu_cri.ToString("N0");
-		_criRate.text = DataTableManager.GetTableString((ushort)146) + " " + s.statu_cridmg.ToString("N0");
-		_highDmg.text = DataTableManager.GetTableString((ushort)152) + " " + s.HighDmg.ToString("N0");
+		_str.text = DataTableManager.GetTableString(144) + " " + s.statu_str.ToString("N0");
+		_cri.text = DataTableManager.GetTableString(145) + " " + s.statu_cri.ToString("N0");
+		_criRate.text = DataTableManager.GetTableString(146) + " " + s.statu_cridmg.ToString("N0");
+		_highDmg.text = DataTableManager.GetTableString(152) + " " + s.HighDmg.ToString("N0");
 	}
 }

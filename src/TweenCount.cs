@@ -61,7 +61,7 @@ public class TweenCount : UITweener
         from = value;
         if (scoreQueue.Count > 0)
         {
-            to = (float)scoreQueue.Dequeue();
+            to = scoreQueue.Dequeue();
             ResetToBeginning();
             enabled = true;
         }

@@ -44,7 +44,7 @@ public class UI_Equip : UISingleton<UI_Equip>
 
 		_otter.LoadAllEquip();
 
-		_title.text = DataTableManager.GetTableString((ushort)124);
+		_title.text = DataTableManager.GetTableString(124);
 		MonoBehaviourUtil.SetActive(this,true);
 		if(Page == 0){
 			ItemPack.Inst.Show();
@@ -70,16 +70,16 @@ public class UI_Equip : UISingleton<UI_Equip>
 		LoadAllequips();
 
 		//btname
-		TransformUtil.SetNGUILabel(_bts[0].transform.Find("Text"),(ushort)125);
-		TransformUtil.SetNGUILabel(_bts[1].transform.Find("Text"),(ushort)126);
-		TransformUtil.SetNGUILabel(_bts[2].transform.Find("Text"),(ushort)127);
-		TransformUtil.SetNGUILabel(_bts[3].transform.Find("Text"),(ushort)128);
+		TransformUtil.SetNGUILabel(_bts[0].transform.Find("Text"),125);
+		TransformUtil.SetNGUILabel(_bts[1].transform.Find("Text"),126);
+		TransformUtil.SetNGUILabel(_bts[2].transform.Find("Text"),127);
+		TransformUtil.SetNGUILabel(_bts[3].transform.Find("Text"),128);
 	}
 	public void UpdateStatus(){
-		_st_dmg.text = DataTableManager.GetTableString((ushort)143) + " " + GameMain.Inst.GetTotalDmg().ToString("N0");
-		_st_str.text = DataTableManager.GetTableString((ushort)144) + " " + GameMain.Inst.GetTotalStr().ToString("N0");
-		_st_cri.text = DataTableManager.GetTableString((ushort)145) + " " + GameMain.Inst.GetTotalCri().ToString("N0");
-		_st_criRate.text = DataTableManager.GetTableString((ushort)146) + " " + GameMain.Inst.GetTotalCriRate().ToString("N0");
+		_st_dmg.text = DataTableManager.GetTableString(143) + " " + GameMain.Inst.GetTotalDmg().ToString("N0");
+		_st_str.text = DataTableManager.GetTableString(144) + " " + GameMain.Inst.GetTotalStr().ToString("N0");
+		_st_cri.text = DataTableManager.GetTableString(145) + " " + GameMain.Inst.GetTotalCri().ToString("N0");
+		_st_criRate.text = DataTableManager.GetTableString(146) + " " + GameMain.Inst.GetTotalCriRate().ToString("N0");
 	}
 	public void LoadAllequips(){
 		_weapon_slot.Init(GameMain.saveData.Equip_hand);

@@ -40,10 +40,10 @@ public class UI_Illa : UISingleton<UI_Illa>
 		CommonFunction.CommonInitSize<IllaItems>(nList2.Count,_level2,_lv2);
 		CommonFunction.CommonInitSize<IllaItems>(nList3.Count,_level3,_lv3);
 		
-		_tilte.text =  DataTableManager.GetTableString((ushort)148);
-		_tilte_l1.text =  DataTableManager.GetTableString((ushort)149);
-		_tilte_l2.text =  DataTableManager.GetTableString((ushort)150);
-		_tilte_l3.text =  DataTableManager.GetTableString((ushort)151);
+		_tilte.text =  DataTableManager.GetTableString(148);
+		_tilte_l1.text =  DataTableManager.GetTableString(149);
+		_tilte_l2.text =  DataTableManager.GetTableString(150);
+		_tilte_l3.text =  DataTableManager.GetTableString(151);
 	}
 	
 	// Update is called once per frame
@@ -105,7 +105,7 @@ public class UI_Illa : UISingleton<UI_Illa>
 	}
 	private void ShowHint(NpcData nData){
 		if(!GameMain.Inst.monsterIlla.ContainsKey(nData.ID)){
-			SideHintManager.Inst.AddPost("[FFFF00]" + DataTableManager.GetTableString((ushort)157));
+			SideHintManager.Inst.AddPost("[FFFF00]" + DataTableManager.GetTableString(157));
 			return;
 		}
 		TransformUtil.SetActive(_hint,true);
@@ -119,8 +119,8 @@ public class UI_Illa : UISingleton<UI_Illa>
 		_ani.Sheets[1] = nData.Art2D + "2";
 		_ani.Sheets[2] = nData.Art2D + "3";
 		_ani.MaxIndex = 3;
-		TransformUtil.SetNGUILabel(_hint.Find("Name"),DataTableManager.GetTableString((uint)nData.NameID));
-		TransformUtil.SetNGUILabel(_hint.Find("Stage"),DataTableManager.GetTableString((ushort)156) + " " + nData.Level);
+		TransformUtil.SetNGUILabel(_hint.Find("Name"),DataTableManager.GetTableString(nData.NameID));
+		TransformUtil.SetNGUILabel(_hint.Find("Stage"),DataTableManager.GetTableString(156) + " " + nData.Level);
 
 	}
 }

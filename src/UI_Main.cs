@@ -52,12 +52,12 @@ public class UI_Main : MonoBehaviour
 		CacheCri = GameMain.Inst.GetTotalCri();
 		CacheCriRate = GameMain.Inst.GetTotalCriRate();
 		_playerName.text = GameMain.saveData.PlayerName;
-		_illa.text = DataTableManager.GetTableString((ushort)211);
-		_equip.text = DataTableManager.GetTableString((ushort)212);
-		_rank.text = DataTableManager.GetTableString((ushort)213);
-		_setting.text = DataTableManager.GetTableString((ushort)214);
-		_store.text = DataTableManager.GetTableString((ushort)215);
-		_ancy.text = DataTableManager.GetTableString((ushort)193);
+		_illa.text = DataTableManager.GetTableString(211);
+		_equip.text = DataTableManager.GetTableString(212);
+		_rank.text = DataTableManager.GetTableString(213);
+		_setting.text = DataTableManager.GetTableString(214);
+		_store.text = DataTableManager.GetTableString(215);
+		_ancy.text = DataTableManager.GetTableString(193);
 
 		_specilBonus.Check();
 	}

@@ -45,8 +45,8 @@ public class UI_Store : UISingleton<UI_Store>
 
 	public override void Show (){
 		MonoBehaviourUtil.SetActive(this,true);
-		TransformUtil.SetNGUILabel(transform.Find("Player/Gacha/Name"),(ushort)135);
-		TransformUtil.SetNGUILabel(transform.Find("Player/GachaVideo/Name"),(ushort)135);
+		TransformUtil.SetNGUILabel(transform.Find("Player/Gacha/Name"),135);
+		TransformUtil.SetNGUILabel(transform.Find("Player/GachaVideo/Name"),135);
 		UpdateCrystal();
 
 		CheckMarketSaves();
@@ -121,7 +121,7 @@ public class UI_Store : UISingleton<UI_Store>
 		var s = (maxtimes % 60);
 		
 		_time.text = m.ToString("00") 
-			+ ":" + s.ToString("00") + " " + DataTableManager.GetTableString((ushort)140);
+			+ ":" + s.ToString("00") + " " + DataTableManager.GetTableString(140);
 		if(maxtimes < 0){
 			Show();
 		}
@@ -140,7 +140,7 @@ public class UI_Store : UISingleton<UI_Store>
 			GachaResult();
 			_crystal.text = GameMain.saveData.Crystal.ToString("N0");
 		}else{
-			SideHintManager.Inst.AddPost("[FFFF00]" + DataTableManager.GetTableString((ushort)137));
+			SideHintManager.Inst.AddPost("[FFFF00]" + DataTableManager.GetTableString(137));
 		}
 	}
 	
@@ -154,7 +154,7 @@ public class UI_Store : UISingleton<UI_Store>
 		if(ADManager.Inst.IsAdReady){ 
 			ADManager.Inst.ShowRewardAD(GachaResult);
 		}else{	// Null Ad Video.
-			SideHintManager.Inst.AddPost("[FFFF00]" + DataTableManager.GetTableString((ushort)136));
+			SideHintManager.Inst.AddPost("[FFFF00]" + DataTableManager.GetTableString(136));
 		}
 		
 	}
