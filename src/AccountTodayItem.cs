@@ -64,8 +64,7 @@ public class AccountUnit {
 
     public long Ticks {
         get {
-            DateTime dt = new DateTime(YY, MM, DD);
-            return dt.Ticks;
+            return new DateTime(YY, MM, DD).Ticks;
         }
     }
 

@@ -11,7 +11,6 @@ public static class ColorUtil {
         string g = Convert.ToString((int)(t.g * 255), 16).PadLeft(2, '0');
         string b = Convert.ToString((int)(t.b * 255), 16).PadLeft(2, '0');
 
-        string res = "[" + r + g + b + "]";
-        return res;
+        return "[" + r + g + b + "]";
     }
 }

@@ -48,8 +48,7 @@ public class GraphItems : MonoBehaviour {
 	public void DrawTo(Vector3 target)
 	{
 		ttt = target;
-		Vector3 normaldir;
-		normaldir = (target - _cost.transform.position).normalized;
+		Vector3 normaldir = (target - _cost.transform.position).normalized;
 		float far = (_cost.transform.position - target).magnitude;
 		
 		float item_far = far / _line.childCount;

@@ -77,9 +77,7 @@ class PriorityQueue<T>
     public T Item(int index)
     {
         if (index >= _list.Count || index < 0) return default(T);
-        T item = _list.Values[index];
-
-        return item;
+        return _list.Values[index];
     }
 
     public void Reinsert(T specificValue, int priority)
@@ -94,8 +92,7 @@ class PriorityQueue<T>
     public Pair<int> GetKey(int index)
     {
         if (index >= _list.Count) return null;
-        Pair<int> key = _list.Keys[index];
-        return key;
+        return _list.Keys[index];
     }
 
     public int Count

@@ -181,8 +181,7 @@ public class GraphStruct
     {
         get
         {
-            DateTime d1 = new DateTime(YY, MM, 1);
-            return d1.Ticks;
+            return new DateTime(YY, MM, 1).Ticks;
         }
     }
 }
