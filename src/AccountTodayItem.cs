@@ -30,13 +30,13 @@ public class AccountTodayItem : MonoBehaviour {
         if (au.t == 5) {
             // Whole amounts print with no decimals and others with three, e.g. 12 gives "12" and
             // 12.5 gives "12.500".
-            if (IsDecimal(au.Price)) {
+            if (IsWholeNumber(au.Price)) {
                 _price.text = "+$" + au.Price.ToString("N0");
             } else {
                 _price.text = "+$" + au.Price.ToString("N3");
             }
         } else {
-            if (IsDecimal(au.Price)) {
+            if (IsWholeNumber(au.Price)) {
                 _price.text = "$" + au.Price.ToString("N0");
             } else {
                 _price.text = "$" + au.Price.ToString("N3");
@@ -46,7 +46,7 @@ public class AccountTodayItem : MonoBehaviour {
         MonoBehaviourUtil.SetActive(this, true);
     }
 
-    public static bool IsDecimal(float p) {
+    public static bool IsWholeNumber(float p) {
         // True only for whole numbers, since p % 2 is then exactly 0 or 1.
         return p % 2 == 0f || p % 2 == 1f;
     }

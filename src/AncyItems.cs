@@ -25,7 +25,7 @@ public class AncyItems : MonoBehaviour {
         _name.text = au.Dis;
         _date.text = au.MM + "/" + au.DD;
         if (au.t == 5) {
-            if (CommonFunction.IsDecimal(au.Price)) {
+            if (CommonFunction.IsWholeNumber(au.Price)) {
                 _price.text = "+$" + au.Price.ToString("N0");
             } else {
                 // Non-whole amounts use the default float formatting, so the number of decimals
@@ -33,7 +33,7 @@ public class AncyItems : MonoBehaviour {
                 _price.text = "+$" + au.Price;
             }
         } else {
-            if (CommonFunction.IsDecimal(au.Price)) {
+            if (CommonFunction.IsWholeNumber(au.Price)) {
                 _price.text = "$" + au.Price.ToString("N0");
             } else {
                 _price.text = "$" + au.Price;

@@ -9,9 +9,9 @@ public static class CommonFunction
 		return (T)Attribute.GetCustomAttribute(value.GetType().GetField(value.ToString()), typeof(T));
 	}
 	
-	public static bool IsDecimal(float p)
+	public static bool IsWholeNumber(float p)
 	{
-		return AccountTodayItem.IsDecimal(p);
+		return AccountTodayItem.IsWholeNumber(p);
 	}
 	
 	public static void DebugError(string msg)

@@ -318,7 +318,7 @@ public class GameMain : MonoBehaviour {
 	
 	public static string ParseMoneyStr(float p)
 	{
-		if(!CommonFunction.IsDecimal(p))
+		if(!CommonFunction.IsWholeNumber(p))
 			return p.ToString("N3");
 		
 		return p.ToString("N0");
@@ -352,47 +352,47 @@ public class GameMain : MonoBehaviour {
 	
 	public int GetTotalStr()
 	{
-		int tdmg = 0;
+		int total = 0;
 		if(saveData.Equip_hand != 0)
-			tdmg += Pack[saveData.Equip_hand].GetStr();
+			total += Pack[saveData.Equip_hand].GetStr();
 		
 		if(saveData.Equip_hat != 0)
-			tdmg += Pack[saveData.Equip_hat].GetStr();
+			total += Pack[saveData.Equip_hat].GetStr();
 		
 		if(saveData.Equip_acc != 0)
-			tdmg += Pack[saveData.Equip_acc].GetStr();
+			total += Pack[saveData.Equip_acc].GetStr();
 		
-		return tdmg + saveData.statu_str;
+		return total + saveData.statu_str;
 	}
 	
 	public int GetTotalCri()
 	{
-		int tdmg = 0;
+		int total = 0;
 		if(saveData.Equip_hand != 0)
-			tdmg += Pack[saveData.Equip_hand].GetCri();
+			total += Pack[saveData.Equip_hand].GetCri();
 		
 		if(saveData.Equip_hat != 0)
-			tdmg += Pack[saveData.Equip_hat].GetCri();
+			total += Pack[saveData.Equip_hat].GetCri();
 		
 		if(saveData.Equip_acc != 0)
-			tdmg += Pack[saveData.Equip_acc].GetCri();
+			total += Pack[saveData.Equip_acc].GetCri();
 		
-		return tdmg + saveData.statu_cri;
+		return total + saveData.statu_cri;
 	}
 	
 	public int GetTotalCriRate()
 	{
-		int tdmg = 0;
+		int total = 0;
 		if(saveData.Equip_hand != 0)
-		tdmg += Pack[saveData.Equip_hand].GetCriRate();
+		total += Pack[saveData.Equip_hand].GetCriRate();
 		
 		if(saveData.Equip_hat != 0)
-		tdmg += Pack[saveData.Equip_hat].GetCriRate();
+		total += Pack[saveData.Equip_hat].GetCriRate();
 		
 		if(saveData.Equip_acc != 0)
-		tdmg += Pack[saveData.Equip_acc].GetCriRate();
+		total += Pack[saveData.Equip_acc].GetCriRate();
 		
-		return tdmg + saveData.statu_cridmg;
+		return total + saveData.statu_cridmg;
 	}
 	
 	public static Color GetColorDifine(int lv)

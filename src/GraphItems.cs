@@ -15,7 +15,7 @@ public class GraphItems : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		DrawTo(ttt);
+		DrawTo(drawTarget);
 	}
 	
 	public void Init(GraphStruct gs)
@@ -44,10 +44,10 @@ public class GraphItems : MonoBehaviour {
 	{
 		_percent.text = (p*100).ToString("0.0") + "%";
 	}
-	Vector3 ttt;
+	Vector3 drawTarget;
 	public void DrawTo(Vector3 target)
 	{
-		ttt = target;
+		drawTarget = target;
 		Vector3 normaldir = (target - _cost.transform.position).normalized;
 		float far = (_cost.transform.position - target).magnitude;
 		

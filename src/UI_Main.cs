@@ -107,10 +107,10 @@ public class UI_Main : MonoBehaviour
 
 	public void UpdateStatus(){
 		var totalM = GameMain.Inst.GetTotalCost();
-		_totalMoney.text = !CommonFunction.IsDecimal(totalM)? totalM.ToString("N3") :totalM.ToString("N0");
+		_totalMoney.text = !CommonFunction.IsWholeNumber(totalM)? totalM.ToString("N3") :totalM.ToString("N0");
 
 		var monthM = GameMain.Inst.GetMonthCost(accToday.nowDate.Year,accToday.nowDate.Month);
-		_monthMoney.text = !CommonFunction.IsDecimal(monthM)?  DataTableManager.GetTableString(113) + ":" +  monthM.ToString("N3") : DataTableManager.GetTableString(113) + ":" +  monthM.ToString("N0");
+		_monthMoney.text = !CommonFunction.IsWholeNumber(monthM)?  DataTableManager.GetTableString(113) + ":" +  monthM.ToString("N3") : DataTableManager.GetTableString(113) + ":" +  monthM.ToString("N0");
 		_level.text = level_str.Replace("%a",GameMain.saveData.Lv + string.Empty);
 		_crystal.text = "x" + GameMain.saveData.Crystal.ToString("N0");
 	}

@@ -75,9 +75,9 @@ public class UI_Store : UISingleton<UI_Store>
 
 	public void ClickPanel(){
 		Vector3 clickPos = GameMain.GetUICamClickPos();
-		var x = clickPos.y;
+		var y = clickPos.y;
 		for (int i=0;i<marketItem.Count;i++) {
-			if(MonoBehaviourUtil.CheckVertical(marketItem[i],x,0.1f)){
+			if(MonoBehaviourUtil.CheckVertical(marketItem[i],y,0.1f)){
 				TransformUtil.PlayerTweenScale(marketItem[i].transform);
 				marketItem[i].CheckBuy();
 				break;
